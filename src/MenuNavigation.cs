@@ -65,8 +65,8 @@ public class MenuNavigation : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Holding the stick keeps polling every 0.1 s; the flag is cleared after the first wait, so a
-	/// held stick steps again about every 0.1 s.
+	/// Holding the stick keeps polling every 0.1 s; the flag is cleared once the stick is let go, so a
+	/// held stick steps only once.
 	/// </summary>
 	public IEnumerator DelayButtonChange(bool increase) {
 		startedButton = true;
@@ -75,15 +75,15 @@ public class MenuNavigation : MonoBehaviour {
 			UpdatePosition(increase);
 			while (LS >= 0.9f || DP >= 0.9f) {
 				yield return new WaitForSeconds(0.1f);
-				startedButton = false;
 			}
+			startedButton = false;
 		}
 		else {
 			UpdatePosition(increase);
 			while (LS <= -0.9f || DP <= -0.9f) {
 				yield return new WaitForSeconds(0.1f);
-				startedButton = false;
 			}
+			startedButton = false;
 		}
 	}
 	
