@@ -50,9 +50,7 @@ public static class Program {
 	static void Show() {
 		Console.WriteLine("[" + Application.loadedLevelName + "]");
 		if(Application.loadedLevelName == "Menu") {
-			MenuNavigation nav = Scenes.menu.nav;
-			Transform lit = nav.buttons.FirstOrDefault(b => b.position.Equals(nav.buttonHighlight.position));
-			Console.WriteLine("  " + (Scenes.menu.mainMenu.active ? "main panel, highlight on " + lit.name : "about panel"));
+			Console.WriteLine("  " + (Scenes.menu.mainMenu.active ? "main panel, highlight on " + Highlight() : "about panel"));
 			return;
 		}
 		ConversationController talk = Scenes.talk;
@@ -64,9 +62,20 @@ public static class Program {
 		}
 	}
 
-	static void Side(SpriteAnimationController who, SpriteText text, Sprite[] buttons, SpriteText[] labels) {
+	// The menu button that the highlight is on.
+	public static string Highlight() {
+		MenuNavigation nav = Scenes.menu.nav;
+		return nav.buttons.First(b => b.position.Equals(nav.buttonHighlight.position)).name;
+	}
+
+	// The animation that a character runs, or null.
+	public static string Anim(SpriteAnimationController who) {
 		Sprite sprite = who.gameObject.GetComponent<Sprite>();
-		Console.WriteLine("  " + who.name + ": " + (sprite.IsAnimating() ? sprite.animations[sprite.playing] : "-")
+		return sprite.IsAnimating() ? sprite.animations[sprite.playing] : null;
+	}
+
+	static void Side(SpriteAnimationController who, SpriteText text, Sprite[] buttons, SpriteText[] labels) {
+		Console.WriteLine("  " + who.name + ": " + (Anim(who) ?? "-")
 			+ " \"" + text.Text + "\" lit " + string.Join("", buttons.Where(b => b.color.Equals(Color.white)).Select(b => b.name))
 			+ ", labels " + string.Join(" ", labels.Select(l => l.Text)));
 	}

@@ -292,10 +292,10 @@ namespace UnityEngine {
 			Input.down = Input.next;
 			Input.next = new List<KeyCode>();
 			foreach(GameObject g in objects.ToArray()) {
+				if(!g.active) {
+					continue;
+				}
 				foreach(MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToArray()) {
-					if(!g.active) {
-						continue;
-					}
 					if(!b.started) {
 						b.started = true;
 						Call(b, "Start");

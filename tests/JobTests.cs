@@ -22,16 +22,6 @@ public class JobTests {
 		}
 	}
 
-	static string Highlight() {
-		MenuNavigation nav = Scenes.menu.nav;
-		return nav.buttons.First(b => b.position.Equals(nav.buttonHighlight.position)).name;
-	}
-
-	static string Anim(SpriteAnimationController who) {
-		Sprite sprite = who.gameObject.GetComponent<Sprite>();
-		return sprite.IsAnimating() ? sprite.animations[sprite.playing] : null;
-	}
-
 	// A letter for a white button, "." for a grey one.
 	static string Tints(Sprite[] buttons) {
 		Color grey = new Color(0.8078431f, 0.8078431f, 0.8078431f);
@@ -46,18 +36,18 @@ public class JobTests {
 	public void ArrowKeysMoveTheHighlightClampedAtBothEnds() {
 		Load("Menu");
 		Steps("UpArrow");
-		Assert.Equal("Play", Highlight());
+		Assert.Equal("Play", Program.Highlight());
 		Steps("DownArrow", "DownArrow", "DownArrow");
-		Assert.Equal("Quit", Highlight());
+		Assert.Equal("Quit", Program.Highlight());
 	}
 
 	[Fact]
 	public void AStickOrDpadPushStepsOnce() {
 		Load("Menu");
 		Steps("Vertical=-1", "1", "Vertical=0", "0.2");
-		Assert.Equal("About", Highlight());
+		Assert.Equal("About", Program.Highlight());
 		Steps("DpadVertical=1", "DpadVertical=0");
-		Assert.Equal("Play", Highlight());
+		Assert.Equal("Play", Program.Highlight());
 	}
 
 	[Fact]
@@ -65,7 +55,7 @@ public class JobTests {
 		Load("Menu");
 		Scenes.menu.nav.direction = MenuNavigation.NavDirection.Horizontal;
 		Steps("DownArrow", "RightArrow", "RightArrow", "LeftArrow");
-		Assert.Equal("About", Highlight());
+		Assert.Equal("About", Program.Highlight());
 	}
 
 	[Fact]
@@ -107,26 +97,18 @@ public class JobTests {
 			"open http://www.pbs.org/wgbh/masterpiece/" }, Engine.log);
 	}
 
-	[Fact]
-	public void LeftPlayerPhraseTalksPlaysShowsAndLightsItsButton() {
+	[Theory]
+	[InlineData("Q", true, "cheerio", "Hello! Cheerio!", "....Q..")]
+	[InlineData("U", false, "gdaygovenor", "G'day Govenor! Shine your shoes?", "......U")]
+	public void APhraseTalksPlaysShowsAndLightsOnlyItsButton(string key, bool left, string clip, string text, string tints) {
 		Load("Discuss");
-		Steps("Q");
-		Assert.Equal("Talking", Anim(Scenes.talk.mister));
-		Assert.Equal(new[] { "cheerio" }, Playing());
-		Assert.Equal("Hello! Cheerio!", Scenes.talk.misterText.Text);
-		Assert.Equal("....Q..", Tints(Scenes.talk.misterButtons));
-		Assert.Null(Anim(Scenes.talk.monocle));
-	}
-
-	[Fact]
-	public void RightPlayerPhraseTalksPlaysShowsAndLightsItsButton() {
-		Load("Discuss");
-		Steps("U");
-		Assert.Equal("Talking", Anim(Scenes.talk.monocle));
-		Assert.Equal(new[] { "gdaygovenor" }, Playing());
-		Assert.Equal("G'day Govenor! Shine your shoes?", Scenes.talk.monocleText.Text);
-		Assert.Equal("......U", Tints(Scenes.talk.monocleButtons));
-		Assert.Null(Anim(Scenes.talk.mister));
+		ConversationController talk = Scenes.talk;
+		Steps(key);
+		Assert.Equal("Talking", Program.Anim(left ? talk.mister : talk.monocle));
+		Assert.Equal(new[] { clip }, Playing());
+		Assert.Equal(text, (left ? talk.misterText : talk.monocleText).Text);
+		Assert.Equal(tints, Tints(left ? talk.misterButtons : talk.monocleButtons));
+		Assert.Null(Program.Anim(left ? talk.monocle : talk.mister));
 	}
 
 	[Fact]
@@ -141,10 +123,10 @@ public class JobTests {
 	public void MouthClosesWhenItsClipEnds() {
 		Load("Discuss");
 		Steps("Q", "1", "U", "0.6");
-		Assert.Equal("Closed", Anim(Scenes.talk.mister));
+		Assert.Equal("Closed", Program.Anim(Scenes.talk.mister));
 		Assert.Equal("", Scenes.talk.misterText.Text);
 		Assert.Equal(".......", Tints(Scenes.talk.misterButtons));
-		Assert.Equal("Talking", Anim(Scenes.talk.monocle));
+		Assert.Equal("Talking", Program.Anim(Scenes.talk.monocle));
 		Assert.Equal("......U", Tints(Scenes.talk.monocleButtons));
 	}
 
@@ -153,11 +135,11 @@ public class JobTests {
 		Load("Discuss");
 		SoundManager.Instance.clips = new AudioClip[0];
 		Steps("Q", "3", "U", "1.5");
-		Assert.Equal("Talking", Anim(Scenes.talk.mister));
+		Assert.Equal("Talking", Program.Anim(Scenes.talk.mister));
 		Steps("2");
-		Assert.Equal("Closed", Anim(Scenes.talk.mister));
+		Assert.Equal("Closed", Program.Anim(Scenes.talk.mister));
 		Assert.Equal("", Scenes.talk.misterText.Text);
-		Assert.Equal("Talking", Anim(Scenes.talk.monocle));
+		Assert.Equal("Talking", Program.Anim(Scenes.talk.monocle));
 	}
 
 	[Theory]
@@ -242,7 +224,7 @@ public class JobTests {
 		Assert.Equal(leftSince, left.since);
 		Assert.Equal(rightSince, right.since);
 		monocle.Play(0);
-		Assert.Equal("Closed", Anim(monocle));
+		Assert.Equal("Closed", Program.Anim(monocle));
 		mister.Stop();
 		Assert.False(left.IsAnimating());
 	}
