@@ -184,7 +184,7 @@ namespace UnityEngine {
 	}
 
 	public enum KeyCode {
-		None, Return, Escape, UpArrow, DownArrow, LeftArrow, RightArrow,
+		Return, Escape, UpArrow, DownArrow, LeftArrow, RightArrow,
 		Q, W, E, A, S, D, F, U, I, O, H, J, K, L,
 		JoystickButton0, JoystickButton6,
 		Joystick1Button0, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4, Joystick1Button5, Joystick1Button9,
