@@ -84,15 +84,15 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Looks up the source whose clip has this name, playing or not; a source keeps its clip after
-	/// it finishes.
+	/// Looks up the source whose clip has this name, a playing one first; a source keeps its clip
+	/// after it finishes.
 	/// </summary>
 	public AudioSource CurrentSource(string clip) {
 		AudioSource result = null;
 		for(int i = 0; i < source.Length; i++) {
 			if(source[i] != null) {
 				if(source[i].clip != null) {
-					if(source[i].clip.name == clip) {
+					if(source[i].clip.name == clip && (result == null || !result.isPlaying)) {
 						result = source[i];
 					}
 				}

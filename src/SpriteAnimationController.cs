@@ -20,6 +20,7 @@ public class SpriteAnimationController : MonoBehaviour {
 		if(sprite.IsAnimating() && current == index) { return; }
 		sprite.PlayAnim(i);
 		current = i;
+		spriteName = null;
 	}
 	
 	public void Play(string s) {
@@ -29,6 +30,7 @@ public class SpriteAnimationController : MonoBehaviour {
 		if(sprite.IsAnimating() && spriteName == currentName) { return; }
 		sprite.PlayAnim(s);
 		spriteName = s;
+		current = -1;
 	}
 	
 	public void Stop() {

@@ -225,6 +225,12 @@ public class JobTests {
 		Assert.Equal(rightSince, right.since);
 		monocle.Play(0);
 		Assert.Equal("Closed", Program.Anim(monocle));
+		// A call in the other form between two same calls does not make the second one a no-op.
+		monocle.Play("Talking");
+		monocle.Play(0);
+		Assert.Equal("Closed", Program.Anim(monocle));
+		monocle.Play("Talking");
+		Assert.Equal("Talking", Program.Anim(monocle));
 		mister.Stop();
 		Assert.False(left.IsAnimating());
 	}
