@@ -5,7 +5,7 @@ public class SpriteAnimationController : MonoBehaviour {
 	private Sprite sprite;
 	private int index;
 	private string currentName;
-	private float current;
+	private int current;
 	private string spriteName;
 	
 	/// <summary>
