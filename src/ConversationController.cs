@@ -258,12 +258,11 @@ public class ConversationController : MonoBehaviour {
 	private void HighlightButton(Sprite[] buttons, string key) {
 		// Idle buttons are tinted light grey; an empty key greys all of them.
 		Color grey = new Color(0.8078431f, 0.8078431f, 0.8078431f);
-		Color white = Color.white;
 		for(int i = 0; i < buttons.Length; i++) {
 			if(key != string.Empty) {
 				if(buttons[i] != null) {
 					if(buttons[i].name == key) {
-						buttons[i].SetColor(white);
+						buttons[i].SetColor(Color.white);
 					} else {
 						buttons[i].SetColor(grey);
 					}
