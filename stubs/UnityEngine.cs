@@ -360,14 +360,17 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// A clicked button's message, sent to every active object of the scene; false when none answers.
+		/// A clicked button's message, sent to the scripts of every active object of the scene; false when
+		/// none answers.
 		/// </summary>
 		public static bool SendMessage(string method) {
 			bool heard = false;
 			foreach(GameObject g in objects.ToArray()) {
 				if(g.active) {
 					foreach(Component c in g.components.ToArray()) {
-						heard |= Call(c, method);
+						if(c is MonoBehaviour) {
+							heard |= Call(c, method);
+						}
 					}
 				}
 			}
