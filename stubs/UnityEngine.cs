@@ -367,10 +367,8 @@ namespace UnityEngine {
 			bool heard = false;
 			foreach(GameObject g in objects.ToArray()) {
 				if(g.active) {
-					foreach(Component c in g.components.ToArray()) {
-						if(c is MonoBehaviour) {
-							heard |= Call(c, method);
-						}
+					foreach(MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToArray()) {
+						heard |= Call(b, method);
 					}
 				}
 			}
